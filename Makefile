@@ -1,7 +1,11 @@
 XBUILD = xbuild /nologo /verbosity:minimal
 
-all:
+all: bin/libxWrapper.so
 	$(XBUILD) ePodpis.sln
+
+bin/libxWrapper.so: stubs/xWrapper/xWrapper.c
+	mkdir -p bin
+	gcc -shared -fPIC -O2 -Wall -Wno-deprecated-declarations -o $@ $< -lcrypto
 
 test: all
 	$(XBUILD) tests/ePodpis.Tests/ePodpis.Tests.csproj

@@ -163,8 +163,7 @@ namespace EC2Xades
 		}
 
 		/// <summary>
-		/// The finalizer always closes the handle, even if Close was already called, so the native
-		/// side is reached twice for the same handle after an explicit Close.
+		/// The finalizer closes the handle unless Close already did.
 		/// </summary>
 		~EC2Xades()
 		{
@@ -183,6 +182,7 @@ namespace EC2Xades
 		public void Close()
 		{
 			EC2XadesCloseDLL(obj);
+			System.GC.SuppressFinalize(this);
 		}
 
 		public bool SetSignatureFile(short nMode, string szData)

@@ -1,5 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography.X509Certificates;
+using System.Security.Cryptography.Xml;
+using System.Xml;
 using NUnit.Framework;
 
 namespace ePodpis.Tests
@@ -7,6 +12,100 @@ namespace ePodpis.Tests
     [TestFixture]
     public class Form_MainTests
     {
+        private String m_str_dir;
+        private X509Certificate2 m_cert;
+
+        // Magazyn "My" testu, jak go zaklada uzytkownik: certyfikat z openssl, dodany i z kluczem przez certmgr.
+        [TestFixtureSetUp]
+        public void Przygotuj_magazyn()
+        {
+            m_str_dir = Path.Combine(Path.GetTempPath(), "ePodpis.Tests." + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_str_dir);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(m_str_dir, "config"));
+            Uruchom("openssl", "req -x509 -newkey rsa:2048 -nodes -keyout key.pem -out cert.pem -days 30 -subj /CN=ePodpis.Tests");
+            Uruchom("openssl", "x509 -in cert.pem -outform DER -out cert.cer");
+            Uruchom("openssl", "pkcs12 -export -in cert.pem -inkey key.pem -out cert.pfx -passout pass:PASS -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1");
+            Uruchom("certmgr", "-add -c My cert.cer");
+            Uruchom("certmgr", "-importKey -c -p PASS My cert.pfx");
+            m_cert = new X509Certificate2(Path.Combine(m_str_dir, "cert.cer"));
+        }
+
+        [TestFixtureTearDown]
+        public void Usun_katalog()
+        {
+            Directory.Delete(m_str_dir, true);
+        }
+
+        private Process Uruchom(String strExe, String strArgs, String strConfig = null)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo(strExe, strArgs);
+            psi.UseShellExecute = false;
+            psi.WorkingDirectory = m_str_dir;
+            if (strConfig != null)
+            {
+                psi.EnvironmentVariables["XDG_CONFIG_HOME"] = strConfig;
+            }
+            Process proc = Process.Start(psi);
+            if (!proc.WaitForExit(60000))
+            {
+                proc.Kill();
+                Assert.Fail(strExe + " " + strArgs + ": nie zakonczyl sie sam");
+            }
+            Assert.AreEqual(0, proc.ExitCode, strExe + " " + strArgs);
+            return proc;
+        }
+
+        // Odpowiada na okno wyboru certyfikatu jak uzytkownik: Return to OK, Escape to Anuluj.
+        private static Process Odpowiedz(String strKlawisz)
+        {
+            return Process.Start("xdotool", "search --sync --onlyvisible --limit 1 --name ^Certyfikat$ windowfocus key " + strKlawisz);
+        }
+
+        private String Katalog(String strNazwa, params String[] pliki)
+        {
+            String strKat = Path.Combine(m_str_dir, strNazwa);
+            Directory.CreateDirectory(strKat);
+            foreach (String p in pliki)
+            {
+                File.WriteAllText(Path.Combine(strKat, p), "<plik>" + p + " zażółć</plik>");
+            }
+            return strKat;
+        }
+
+        private void Podpisz_katalog(String strKat, String strConfig = null)
+        {
+            Uruchom("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ePodpis.exe") + "\" \"" + strKat + "\"", strConfig);
+        }
+
+        private void Sprawdz_podpis(String strPlik)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.PreserveWhitespace = true;
+            doc.Load(strPlik + ".xades");
+            SignedXml sig = new SignedXml(doc);
+            sig.LoadXml(doc.DocumentElement);
+            Assert.IsTrue(sig.CheckSignature(m_cert, true), strPlik);
+            XmlNode obj = doc.SelectSingleNode("//*[@Id='Dokument-0']");
+            CollectionAssert.AreEqual(File.ReadAllBytes(strPlik), Convert.FromBase64String(obj.InnerText));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Otworz_i_zamknij()
+        {
+            new EC2Xades.EC2Xades().Close();
+        }
+
+        [Test]
+        public void EC2Xades_po_Close_finalizator_nie_zamyka_uchwytu_innej_instancji()
+        {
+            Otworz_i_zamknij();
+            EC2Xades.EC2Xades obj = new EC2Xades.EC2Xades();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.IsTrue(obj.IsOpen());
+            obj.Close();
+        }
+
         [Test]
         public void Start_zapisuje_biblioteki_do_temp_i_oddaje_PATH_po_zamknieciu()
         {
@@ -29,6 +128,55 @@ namespace ePodpis.Tests
 
             form.Close();
             Assert.AreEqual(strPath, Environment.GetEnvironmentVariable("PATH"));
+        }
+
+        [Test]
+        public void Katalog_podpisuje_kazdy_plik_xml_i_konczy_sie_sam()
+        {
+            String strKat = Katalog("katalog", "a.xml", "b.xml", "c.txt", "ePodpis.err");
+            Odpowiedz("Return");
+            Podpisz_katalog(strKat);
+            Sprawdz_podpis(Path.Combine(strKat, "a.xml"));
+            Sprawdz_podpis(Path.Combine(strKat, "b.xml"));
+            Assert.IsFalse(File.Exists(Path.Combine(strKat, "c.txt.xades")));
+            Assert.IsFalse(File.Exists(Path.Combine(strKat, "ePodpis.err")));
+        }
+
+        // Bledy, ktore Form_Main sprawdza w trybie katalogu.
+        [Test]
+        public void Katalog_plik_xml_nie_do_odczytu_daje_004()
+        {
+            String strKat = Katalog("nieczytelny");
+            Uruchom("ln", "-s brak.txt \"" + Path.Combine(strKat, "zly.xml") + "\"");
+            Odpowiedz("Return");
+            Podpisz_katalog(strKat);
+            StringAssert.StartsWith("004.", File.ReadAllText(Path.Combine(strKat, "zly.xml.err")));
+        }
+
+        [Test]
+        public void Katalog_pusty_daje_006()
+        {
+            String strKat = Katalog("pusty");
+            Podpisz_katalog(strKat);
+            StringAssert.StartsWith("006.", File.ReadAllText(Path.Combine(strKat, "ePodpis.err")));
+        }
+
+        [Test]
+        public void Katalog_przy_pustym_magazynie_daje_007()
+        {
+            String strKat = Katalog("bez_certyfikatu", "a.xml");
+            Podpisz_katalog(strKat, Katalog("pusty_magazyn"));
+            StringAssert.StartsWith("007.", File.ReadAllText(Path.Combine(strKat, "ePodpis.err")));
+        }
+
+        [Test]
+        public void Katalog_Anuluj_w_wyborze_certyfikatu_daje_008()
+        {
+            String strKat = Katalog("anuluj", "a.xml");
+            Odpowiedz("Escape");
+            Podpisz_katalog(strKat);
+            StringAssert.StartsWith("008.", File.ReadAllText(Path.Combine(strKat, "ePodpis.err")));
+            Assert.IsFalse(File.Exists(Path.Combine(strKat, "a.xml.xades")));
         }
     }
 }
