@@ -1,4 +1,6 @@
 XBUILD = xbuild /nologo /verbosity:minimal
+# Mono's X input method crashes on typed keys under Xvfb in the C.UTF-8 locale.
+export MONO_WINFORMS_XIM_STYLE = disabled
 
 all: bin/libxWrapper.so
 	$(XBUILD) ePodpis.sln

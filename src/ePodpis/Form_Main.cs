@@ -34,6 +34,11 @@ namespace ePodpis
 
         private void pokaz_error(String strFileName, String strError)
         {
+            if (String.IsNullOrEmpty(strFileName))
+            {
+                MessageBox.Show(strError, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             StreamWriter tw = File.CreateText(strFileName);
             tw.Write(strError);
             tw.Close();
@@ -175,6 +180,7 @@ namespace ePodpis
                 if (File.Exists(openFileDialog1.FileName.ToString()))
                 {
                     listBox_pliki.Items.Add(openFileDialog1.FileName.ToString());
+                    button_sign.Enabled = true;
                 }
         }
 
@@ -186,6 +192,7 @@ namespace ePodpis
         private void button_clear_Click(object sender, EventArgs e)
         {
             listBox_pliki.Items.Clear();
+            button_sign.Enabled = false;
         }
 
         private void button_sign_Click(object sender, EventArgs e)

@@ -1,9 +1,12 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
+using System.Windows.Forms;
 using System.Xml;
 using NUnit.Framework;
 
@@ -36,7 +39,7 @@ namespace ePodpis.Tests
             Directory.Delete(m_str_dir, true);
         }
 
-        private Process Uruchom(String strExe, String strArgs, String strConfig = null)
+        private void Uruchom(String strExe, String strArgs, String strConfig = null)
         {
             ProcessStartInfo psi = new ProcessStartInfo(strExe, strArgs);
             psi.UseShellExecute = false;
@@ -52,13 +55,56 @@ namespace ePodpis.Tests
                 Assert.Fail(strExe + " " + strArgs + ": nie zakonczyl sie sam");
             }
             Assert.AreEqual(0, proc.ExitCode, strExe + " " + strArgs);
-            return proc;
         }
 
-        // Odpowiada na okno wyboru certyfikatu jak uzytkownik: Return to OK, Escape to Anuluj.
-        private static Process Odpowiedz(String strKlawisz)
+        // Odpowiada na okno o tytule strOkno jak uzytkownik, klawiatura, gdy okno jest juz gotowe; w wyborze
+        // certyfikatu Return to OK, Escape to Anuluj. xdotool search konczy sie bledem, gdy w trakcie szukania
+        // znika inne okno: wtedy szuka jeszcze raz.
+        private static void Odpowiedz(String strOkno, String strKlawisze)
         {
-            return Process.Start("xdotool", "search --sync --onlyvisible --limit 1 --name ^Certyfikat$ windowfocus key " + strKlawisz);
+            Process.Start("timeout", "60 sh -c 'exec 2>/dev/null; until w=$(xdotool search --sync --onlyvisible --limit 1 --name \"^"
+                + strOkno + "$\"); do sleep 0.1; done; sleep 0.5; xdotool windowfocus $w " + strKlawisze + "'");
+        }
+
+        private static T Pole<T>(Form_Main form, String strNazwa)
+        {
+            return (T)typeof(Form_Main).GetField(strNazwa, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        private static Form_Main Okno()
+        {
+            Form_Main form = new Form_Main();
+            form.Show();
+            return form;
+        }
+
+        private static void Dodaj_plik(Form_Main form, String strPlik)
+        {
+            Odpowiedz("Wybierz plik do podpisu", "type --args 1 \"" + strPlik + "\" sleep 0.5 key Return");
+            Pole<Button>(form, "button_get_file").PerformClick();
+        }
+
+        // Tekst okna komunikatu (pole msgbox_text w Mono), ktore pokazuje akcja; zamyka je.
+        private static String Komunikat(Action akcja)
+        {
+            String strTekst = null;
+            Timer timer = new Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    if (f.GetType().Name == "MessageBoxForm")
+                    {
+                        strTekst = (String)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+                        f.BeginInvoke(new Action(f.Close));
+                    }
+                }
+            };
+            timer.Start();
+            akcja();
+            timer.Dispose();
+            return strTekst;
         }
 
         private String Katalog(String strNazwa, params String[] pliki)
@@ -134,7 +180,7 @@ namespace ePodpis.Tests
         public void Katalog_podpisuje_kazdy_plik_xml_i_konczy_sie_sam()
         {
             String strKat = Katalog("katalog", "a.xml", "b.xml", "c.txt", "ePodpis.err");
-            Odpowiedz("Return");
+            Odpowiedz("Certyfikat", "key Return");
             Podpisz_katalog(strKat);
             Sprawdz_podpis(Path.Combine(strKat, "a.xml"));
             Sprawdz_podpis(Path.Combine(strKat, "b.xml"));
@@ -148,7 +194,7 @@ namespace ePodpis.Tests
         {
             String strKat = Katalog("nieczytelny");
             Uruchom("ln", "-s brak.txt \"" + Path.Combine(strKat, "zly.xml") + "\"");
-            Odpowiedz("Return");
+            Odpowiedz("Certyfikat", "key Return");
             Podpisz_katalog(strKat);
             StringAssert.StartsWith("004.", File.ReadAllText(Path.Combine(strKat, "zly.xml.err")));
         }
@@ -173,10 +219,66 @@ namespace ePodpis.Tests
         public void Katalog_Anuluj_w_wyborze_certyfikatu_daje_008()
         {
             String strKat = Katalog("anuluj", "a.xml");
-            Odpowiedz("Escape");
+            Odpowiedz("Certyfikat", "key Escape");
             Podpisz_katalog(strKat);
             StringAssert.StartsWith("008.", File.ReadAllText(Path.Combine(strKat, "ePodpis.err")));
             Assert.IsFalse(File.Exists(Path.Combine(strKat, "a.xml.xades")));
+        }
+
+        [Test]
+        public void Okno_Dodaj_plik_dodaje_go_do_listy_i_wlacza_Podpisz()
+        {
+            String strPlik = Path.Combine(Katalog("dodaj", "a.xml"), "a.xml");
+            Form_Main form = Okno();
+            Dodaj_plik(form, strPlik);
+            CollectionAssert.AreEqual(new[] { strPlik }, Pole<ListBox>(form, "listBox_pliki").Items);
+            Assert.IsTrue(Pole<Button>(form, "button_sign").Enabled);
+            form.Close();
+        }
+
+        [Test]
+        public void Okno_Wyczysc_liste_oproznia_ja_i_wylacza_Podpisz()
+        {
+            Form_Main form = Okno();
+            Dodaj_plik(form, Path.Combine(Katalog("wyczysc", "a.xml"), "a.xml"));
+            Pole<Button>(form, "button_clear").PerformClick();
+            Assert.AreEqual(0, Pole<ListBox>(form, "listBox_pliki").Items.Count);
+            Assert.IsFalse(Pole<Button>(form, "button_sign").Enabled);
+            form.Close();
+        }
+
+        [Test]
+        public void Okno_Podpisz_podpisuje_kazdy_plik_z_listy()
+        {
+            String strKat = Katalog("okno", "a.xml", "b.xml");
+            Form_Main form = Okno();
+            Dodaj_plik(form, Path.Combine(strKat, "a.xml"));
+            Dodaj_plik(form, Path.Combine(strKat, "b.xml"));
+            Odpowiedz("Certyfikat", "key Return");
+            Pole<Button>(form, "button_sign").PerformClick();
+            Sprawdz_podpis(Path.Combine(strKat, "a.xml"));
+            Sprawdz_podpis(Path.Combine(strKat, "b.xml"));
+            form.Close();
+        }
+
+        [Test]
+        public void Okno_Anuluj_w_wyborze_certyfikatu_pokazuje_008()
+        {
+            String strKat = Katalog("okno_anuluj", "a.xml");
+            Form_Main form = Okno();
+            Dodaj_plik(form, Path.Combine(strKat, "a.xml"));
+            Odpowiedz("Certyfikat", "key Escape");
+            StringAssert.StartsWith("008.", Komunikat(Pole<Button>(form, "button_sign").PerformClick));
+            CollectionAssert.AreEqual(new[] { "a.xml" }, Directory.GetFiles(strKat).Select(Path.GetFileName));
+            form.Close();
+        }
+
+        [Test]
+        public void Okno_Anuluj_zamyka_okno()
+        {
+            Form_Main form = Okno();
+            Pole<Button>(form, "button_cancel").PerformClick();
+            Assert.IsTrue(form.IsDisposed);
         }
     }
 }
