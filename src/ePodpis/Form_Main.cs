@@ -164,6 +164,10 @@ namespace ePodpis
                     StreamWriter tw = File.CreateText(strSigFilePath);
                     tw.Write(strXML);
                     tw.Close();
+                    if (File.Exists(strSigFilePathErr))
+                    {
+                        File.Delete(strSigFilePathErr);
+                    }
                 }
             }
             return;
