@@ -223,37 +223,37 @@ namespace ePodpis
 
             // sprawdza czy biblioteka o tej samej zawartosci juz istnieje pod podana sciezka. Jezeli nie zapisuje ja na dysk.
             String sTemlFile = sDllPATH + "ec2core.dll";
-            zapisz_biblioteke(sTemlFile, Properties.Resources._1);
+            zapisz_biblioteke(sTemlFile, Properties.Resources.ec2core);
 
             sTemlFile = sDllPATH + "ec2xades.dll";
-            zapisz_biblioteke(sTemlFile, Properties.Resources._2);
+            zapisz_biblioteke(sTemlFile, Properties.Resources.ec2xades);
 
             sTemlFile = sDllPATH + "ec2xml.dll";
-            zapisz_biblioteke(sTemlFile, Properties.Resources._3);
+            zapisz_biblioteke(sTemlFile, Properties.Resources.ec2xml);
 
             sTemlFile = sDllPATH + "ec2xmldsig.dll";
-            zapisz_biblioteke(sTemlFile, Properties.Resources._4);
+            zapisz_biblioteke(sTemlFile, Properties.Resources.ec2xmldsig);
 
             sTemlFile = sDllPATH + "msvcp71.dll";
-            zapisz_biblioteke(sTemlFile, Properties.Resources._5);
+            zapisz_biblioteke(sTemlFile, Properties.Resources.msvcp71);
 
             sTemlFile = sDllPATH + "msvcr71.dll";
-            zapisz_biblioteke(sTemlFile, Properties.Resources._6);
+            zapisz_biblioteke(sTemlFile, Properties.Resources.msvcr71);
 
             sTemlFile = sDllPATH + "xalan-C_1_10.dll";
-            zapisz_biblioteke(sTemlFile, Properties.Resources._7);
+            zapisz_biblioteke(sTemlFile, Properties.Resources.xalan_C_1_10);
 
             sTemlFile = sDllPATH + "XalanMessages_1_10.dll";
-            zapisz_biblioteke(sTemlFile, Properties.Resources._8);
+            zapisz_biblioteke(sTemlFile, Properties.Resources.XalanMessages_1_10);
 
             sTemlFile = sDllPATH + "xerces-c_2_7.dll";
-            zapisz_biblioteke(sTemlFile, Properties.Resources._9);
+            zapisz_biblioteke(sTemlFile, Properties.Resources.xerces_c_2_7);
 
             sTemlFile = sDllPATH + "xsec_1_3_1.dll";
-            zapisz_biblioteke(sTemlFile, Properties.Resources._10);
+            zapisz_biblioteke(sTemlFile, Properties.Resources.xsec_1_3_1);
 
             sTemlFile = sDllPATH + "xWrapper.dll";
-            zapisz_biblioteke(sTemlFile, Properties.Resources._11);
+            zapisz_biblioteke(sTemlFile, Properties.Resources.xWrapper);
 
             // Potrzebne bo biblioteki szukaja tego katalogu w zmiennej sciezki PATH.
             m_str_sysPATH = Environment.GetEnvironmentVariable("PATH");

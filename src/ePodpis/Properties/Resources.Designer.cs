@@ -49,9 +49,9 @@ namespace ePodpis.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Byte[].
         /// </summary>
-        internal static byte[] _1 {
+        internal static byte[] ec2core {
             get {
-                object obj = ResourceManager.GetObject("_1", resourceCulture);
+                object obj = ResourceManager.GetObject("ec2core", resourceCulture);
                 return ((byte[])(obj));
             }
         }
@@ -59,9 +59,9 @@ namespace ePodpis.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Byte[].
         /// </summary>
-        internal static byte[] _2 {
+        internal static byte[] ec2xades {
             get {
-                object obj = ResourceManager.GetObject("_2", resourceCulture);
+                object obj = ResourceManager.GetObject("ec2xades", resourceCulture);
                 return ((byte[])(obj));
             }
         }
@@ -69,9 +69,9 @@ namespace ePodpis.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Byte[].
         /// </summary>
-        internal static byte[] _3 {
+        internal static byte[] ec2xml {
             get {
-                object obj = ResourceManager.GetObject("_3", resourceCulture);
+                object obj = ResourceManager.GetObject("ec2xml", resourceCulture);
                 return ((byte[])(obj));
             }
         }
@@ -79,9 +79,9 @@ namespace ePodpis.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Byte[].
         /// </summary>
-        internal static byte[] _4 {
+        internal static byte[] ec2xmldsig {
             get {
-                object obj = ResourceManager.GetObject("_4", resourceCulture);
+                object obj = ResourceManager.GetObject("ec2xmldsig", resourceCulture);
                 return ((byte[])(obj));
             }
         }
@@ -89,9 +89,9 @@ namespace ePodpis.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Byte[].
         /// </summary>
-        internal static byte[] _5 {
+        internal static byte[] msvcp71 {
             get {
-                object obj = ResourceManager.GetObject("_5", resourceCulture);
+                object obj = ResourceManager.GetObject("msvcp71", resourceCulture);
                 return ((byte[])(obj));
             }
         }
@@ -99,9 +99,9 @@ namespace ePodpis.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Byte[].
         /// </summary>
-        internal static byte[] _6 {
+        internal static byte[] msvcr71 {
             get {
-                object obj = ResourceManager.GetObject("_6", resourceCulture);
+                object obj = ResourceManager.GetObject("msvcr71", resourceCulture);
                 return ((byte[])(obj));
             }
         }
@@ -109,9 +109,9 @@ namespace ePodpis.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Byte[].
         /// </summary>
-        internal static byte[] _7 {
+        internal static byte[] xalan_C_1_10 {
             get {
-                object obj = ResourceManager.GetObject("_7", resourceCulture);
+                object obj = ResourceManager.GetObject("xalan_C_1_10", resourceCulture);
                 return ((byte[])(obj));
             }
         }
@@ -119,9 +119,9 @@ namespace ePodpis.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Byte[].
         /// </summary>
-        internal static byte[] _8 {
+        internal static byte[] XalanMessages_1_10 {
             get {
-                object obj = ResourceManager.GetObject("_8", resourceCulture);
+                object obj = ResourceManager.GetObject("XalanMessages_1_10", resourceCulture);
                 return ((byte[])(obj));
             }
         }
@@ -129,9 +129,9 @@ namespace ePodpis.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Byte[].
         /// </summary>
-        internal static byte[] _9 {
+        internal static byte[] xerces_c_2_7 {
             get {
-                object obj = ResourceManager.GetObject("_9", resourceCulture);
+                object obj = ResourceManager.GetObject("xerces_c_2_7", resourceCulture);
                 return ((byte[])(obj));
             }
         }
@@ -139,9 +139,9 @@ namespace ePodpis.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Byte[].
         /// </summary>
-        internal static byte[] _10 {
+        internal static byte[] xsec_1_3_1 {
             get {
-                object obj = ResourceManager.GetObject("_10", resourceCulture);
+                object obj = ResourceManager.GetObject("xsec_1_3_1", resourceCulture);
                 return ((byte[])(obj));
             }
         }
@@ -149,9 +149,9 @@ namespace ePodpis.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Byte[].
         /// </summary>
-        internal static byte[] _11 {
+        internal static byte[] xWrapper {
             get {
-                object obj = ResourceManager.GetObject("_11", resourceCulture);
+                object obj = ResourceManager.GetObject("xWrapper", resourceCulture);
                 return ((byte[])(obj));
             }
         }
