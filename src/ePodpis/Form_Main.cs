@@ -119,7 +119,6 @@ namespace ePodpis
                 String strFilePath = listBox_pliki.Items[i].ToString();
                 String strSigFilePath = strFilePath + ".xades";
                 String strSigFilePathErr = strFilePath + ".err";
-                String strSigFileName = Path.GetFileName(strFilePath);
 
                 String strFileUri = "file:///" + strFilePath;
 
@@ -181,9 +180,9 @@ namespace ePodpis
             openFileDialog1.CheckPathExists = true;
 
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
-                if (File.Exists(openFileDialog1.FileName.ToString()))
+                if (File.Exists(openFileDialog1.FileName))
                 {
-                    listBox_pliki.Items.Add(openFileDialog1.FileName.ToString());
+                    listBox_pliki.Items.Add(openFileDialog1.FileName);
                     button_sign.Enabled = true;
                 }
         }
